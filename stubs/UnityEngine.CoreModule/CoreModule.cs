@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
+    public enum HideFlags { HideAndDontSave = 61 }
 
     public class Object
     {
@@ -33,6 +33,7 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         private readonly List<Component> components = new List<Component>();
+
         public GameObject(string name) { this.name = name; }
 
         public bool activeInHierarchy { get; private set; } = true;
